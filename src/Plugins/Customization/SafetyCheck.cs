@@ -6,7 +6,6 @@ using System.Xml;
 using _3S.CoDeSys.Core;
 using _3S.CoDeSys.Core.Components;
 using _3S.CoDeSys.Core.Objects;
-using _3S.CoDeSys.Core.UndoMgr;
 using _3S.CoDeSys.Core.Messages;
 using _3S.CoDeSys.Core.LanguageModel;
 using _3S.CoDeSys.DeviceObject;

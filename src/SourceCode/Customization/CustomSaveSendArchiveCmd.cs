@@ -3,8 +3,6 @@ using _3S.CoDeSys.Core.Commands;
 using _3S.CoDeSys.Core.Components;
 using _3S.CoDeSys.Core.Objects;
 using _3S.CoDeSys.Core.Online;
-using _3S.CoDeSys.Core.Project;
-using _3S.CoDeSys.Core.SourceDownloading;
 using _3S.CoDeSys.DeviceObject;
 using System;
 using System.ComponentModel;

@@ -1,7 +1,5 @@
 using _3S.CoDeSys.Core;
 using _3S.CoDeSys.Core.Components;
-using _3S.CoDeSys.Core.Devices;
-using _3S.CoDeSys.Core.IO;
 using JaldeMex.M_SolutionDesigner.Constants;
 using System.Windows.Forms;
 
