@@ -17,10 +17,12 @@ namespace JaldeMex.M_SolutionDesigner.Customization
             Button okButton = new Button();
             okButton.Text = Localized.SafetyDialog_OK;
             okButton.DialogResult = DialogResult.OK;
+            okButton.TabIndex = 0;
 
             Button cancelButton = new Button();
             cancelButton.Text = Localized.SafetyDialog_Cancel;
             cancelButton.DialogResult = DialogResult.Cancel;
+            cancelButton.TabIndex = 1;
 
             FlowLayoutPanel buttonPanel = new FlowLayoutPanel();
             buttonPanel.FlowDirection = FlowDirection.RightToLeft;
