@@ -39,7 +39,7 @@ namespace JaldeMex.M_SolutionDesigner.Tests
         [Fact]
         public void OutdatedLibraryIsReportedAfterCompile()
         {
-            TestHost.Start(Entry("standard"));
+            TestHost.Start("<!-- a comment beside the entries -->" + Entry("standard"));
             Guid libraryManager = TestHost.AddObject(Guid.Empty, new LibraryManager(Item("Standard", "3.5.2.0")));
 
             SystemInstances.LanguageModelMgr.Compile(Guid.Empty);

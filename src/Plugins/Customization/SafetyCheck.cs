@@ -109,7 +109,7 @@ namespace JaldeMex.M_SolutionDesigner.Customization
                 libraryDocument.Load(libsFile);
 
                 this.LibrariesWithSafetyIssues = new List<LibraryEntry>();
-                foreach (XmlElement libraryElement in libraryDocument.DocumentElement)
+                foreach (XmlNode libraryElement in libraryDocument.DocumentElement)
                 {
                     if (libraryElement.Name == "ObsoleteLibrary")
                     {
