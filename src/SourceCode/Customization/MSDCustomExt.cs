@@ -57,12 +57,12 @@ namespace JaldeMex.M_SolutionDesigner.Customization
 
             if (stSection == MSDConst.deviceSection && stKey == MSDConst.hideUpdateDevice)
             {
-                return true; ;
+                return true;
             }
 
             if (stSection == MSDConst.convEdsSection && stKey == MSDConst.supportDcfKey)
             {
-                return true; ;
+                return true;
             }
 
             if (stSection == MSDConst.onlineHelpSection && stKey == MSDConst.fallbackChmNameKey)
