@@ -42,10 +42,10 @@ namespace JaldeMex.M_SolutionDesigner.Customization
             try
             {
                 IPreferencesService service = (IPreferencesService)ComponentManager.Singleton.CreateInstance(MSDConst.GUID_PREFERENCESSERVICE);
-                string CurrentProcesysName = Process.GetCurrentProcess().ProcessName;
+                string CurrentProcessName = Process.GetCurrentProcess().ProcessName;
 
                 ServiceController gateway = new ServiceController("CoDeSys Gateway V3");
-                if (service.StopGatewayOnExit && Process.GetProcessesByName(CurrentProcesysName).Length == 1)
+                if (service.StopGatewayOnExit && Process.GetProcessesByName(CurrentProcessName).Length == 1)
                 {
                     if (gateway.CanStop)
                     {
