@@ -58,9 +58,7 @@ namespace JaldeMex.M_SolutionDesigner.Customization
 				{
 					try
 					{
-						object val;
-						val = disp["BarManager"];
-						XElement elem1 = XElement.Parse(val.ToString());
+						XElement elem1 = XElement.Parse(disp["BarManager"].ToString());
 						var query = elem1.Elements().Where(element => element.Attribute("Guid").Value.Equals(TOOLBAR_GUID.ToString("D")));
 						foreach (var item in query)
 						{
