@@ -11,6 +11,7 @@ using _3S.CoDeSys.Core.LanguageModel;
 using _3S.CoDeSys.DeviceObject;
 
 using _3S.CoDeSys.LibManObject;
+using JaldeMex.M_SolutionDesigner.Constants;
 
 namespace JaldeMex.M_SolutionDesigner.Customization
 {
@@ -34,7 +35,6 @@ namespace JaldeMex.M_SolutionDesigner.Customization
         #region Private Fields
 
         private List<LibraryEntry> LibrariesWithSafetyIssues;
-        private static readonly Guid COMPILERMESSAGECATEGORY_GUID = new Guid("{97f48d64-a2a3-4856-b640-75c046e37ea9}");
 
         #endregion
 
@@ -251,7 +251,7 @@ namespace JaldeMex.M_SolutionDesigner.Customization
 
         private void CreateCompileMessage(Severity severity, string messageText, Guid objectGuid)
         {
-            IMessageCategory messageCategory = (IMessageCategory)ComponentManager.Singleton.CreateInstance(COMPILERMESSAGECATEGORY_GUID);
+            IMessageCategory messageCategory = (IMessageCategory)ComponentManager.Singleton.CreateInstance(MSDConst.GUID_COMPILERMESSAGECATEGORY);
             CompilerMessage message = new CompilerMessage(severity, messageText, objectGuid);
             SystemInstances.MessageStorage.AddMessage(messageCategory, message);
         }
